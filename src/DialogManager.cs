@@ -339,8 +339,8 @@ public class DialogManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only fills callbacks[_flag]. The dSelectText and dCallback of the selection are not shown or
-    /// used here.
+    /// Shows the choice's text on its object and fills callbacks[_flag]. The dCallback of the
+    /// selection is not used here.
     /// </summary>
     public void ShowSelection(int _dId, int _dShowID,int _Sid,string _text,int _flag)
     {
@@ -349,6 +349,7 @@ public class DialogManager : MonoBehaviour {
             return;
         }
         selectObjs[0].transform.parent.gameObject.SetActive(true);
+        selectObjs[_Sid].transform.GetComponentInChildren<Text>().text = _text;
         isSelect = true;
         textContinue.SetActive(false);
         

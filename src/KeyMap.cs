@@ -196,7 +196,7 @@ public class KeyMap
 			int nextIndex = 0;
 			int lastCol = col;
 			while (isBan(row*cols+col)){
-				if(row>rowMax){
+				if(row>=rowMax){
 					row = 0;
 					if(isBan(row*cols+col)){
 						--col;

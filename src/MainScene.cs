@@ -56,7 +56,7 @@ public class MainScene : BaseScene {
 		ResetCharaInfo();
 		if(Game.goMission != 0)
 		{
-			menuIndexs[0] = Game.goMission;
+			menuIndexs[0] = Game.goMission + 1;
 		}
 		int[] tmpList = new int[3] {2 , 2 , 2};
 		// Called before the gift states are read: on a new day it clears the daily gift's bought
@@ -812,7 +812,7 @@ public class MainScene : BaseScene {
 		}
 		if(questLevel >= menuIndexs[0])
 		{
-			// goMission is stored zero-based here, but Start applies it to the one-based strip
+			// goMission is stored zero-based here; Start turns it back into the one-based strip
 			// index.
 			Game.goMission = menuIndexs[0] - 1;
 			Application.LoadLevel ("MissionsScene");

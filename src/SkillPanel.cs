@@ -27,9 +27,8 @@ public class SkillPanel : MonoBehaviour
 
     void Start()
     {
-        // Both arrays read the same saved key and differ only in default, 1 or -1; with nothing
-        // saved, four slots start filled with value 1 for icons but read as empty for counts.
-        this.skillIconIndexArray = PlayerPrefsX.GetIntArray("skill_slot", 1, 4);
+        // Both arrays read the same saved key; with nothing saved, the four slots start empty (-1).
+        this.skillIconIndexArray = PlayerPrefsX.GetIntArray("skill_slot", -1, 4);
         this.skillIconArray = PlayerPrefsX.GetIntArray("skill_slot", -1, 4);
         selectIndex = MAX_USEFULSKILL_SLOT;
         Init();
@@ -134,9 +133,8 @@ public class SkillPanel : MonoBehaviour
             if (usableCount == 5)
             {
                 // With five slots the wrap includes the extra slot 4, so the loop skips empty
-                // skill slots and always ends on slot 4 or an equipped slot; skillIconArray has
-                // four entries unless PlayerPrefs holds more.
-                while (this.skillIconArray[selectIndex % 5] == -1)
+                // skill slots and always ends on slot 4 or an equipped slot.
+                while (selectIndex % 5 != MAX_USEFULSKILL_SLOT && this.skillIconArray[selectIndex % 5] == -1)
                 {
                     selectIndex += usableCount - 1;
                 }
@@ -147,7 +145,7 @@ public class SkillPanel : MonoBehaviour
             selectIndex++;
             if (usableCount == 5) //检测是否有安装技能
             {
-                while (this.skillIconArray[selectIndex % 5] == -1)
+                while (selectIndex % 5 != MAX_USEFULSKILL_SLOT && this.skillIconArray[selectIndex % 5] == -1)
                 {
                     selectIndex++;
                 }

@@ -96,7 +96,7 @@ public class GiftView : MonoBehaviour
 			priceText.gameObject.SetActive(true);
             string priceString = string.Empty;
             // In this mode "00" is appended as text, so a _price of 6 reads as 600云币.
-            if (Game.isRalrimex)
+            if (Game.isShiboyun)
             {
                 priceString = "折扣价：" + _price + "00云币";
             }
@@ -108,7 +108,7 @@ public class GiftView : MonoBehaviour
 			// rate.
 			if(_discount != -1 )
 			{
-                if (Game.isRalrimex)
+                if (Game.isShiboyun)
                 {
                     priceString = "折扣价：" + _price + "00云币  " + "原价：" + _discount + "00云币";
                 }

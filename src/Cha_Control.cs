@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The character's movement state, on its root object.
+/// </summary>
+public class Cha_Control : MonoBehaviour {
+	public int chamovestat;
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class Cha_Costume_shop : MonoBehaviour {
+}

@@ -1,0 +1,32 @@
+/// <summary>
+/// The game's texts, by language and id; row 1 is Chinese. Only the ids that the scripts read are
+/// held.
+/// </summary>
+public class Language {
+	public static string[,] intxt = Build();
+
+	static string[,] Build(){
+		string[,] t = new string[2, 337];
+		// Training: the stats' values, descriptions and names (247 + item id).
+		t[1, 143] = "命中率";
+		t[1, 145] = "生命值";
+		t[1, 146] = "回避率";
+		t[1, 147] = "耐久力";
+		t[1, 148] = "暴击率";
+		t[1, 154] = "幸运值";
+		t[1, 161] = "提高获得道具的几率";
+		t[1, 162] = "减少受到的伤害";
+		t[1, 163] = "提高攻击命中敌人的几率";
+		t[1, 165] = "提高躲开敌人攻击的几率";
+		t[1, 167] = "提高攻击造成暴击的几率";
+		t[1, 170] = "提高生命的上限";
+		string[] trainNames = { "命中", "幸运", "耐久力", "暴击", "回避", "生命" };
+		for(int i = 0; i < trainNames.Length; i++)
+			t[1, 247 + i] = trainNames[i];
+		// The shop's accessories.
+		string[] accessories = { "护身符", "玉佩", "戒指", "手镯", "项链", "香囊" };
+		for(int i = 0; i < accessories.Length; i++)
+			t[1, 331 + i] = accessories[i];
+		return t;
+	}
+}
