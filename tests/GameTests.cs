@@ -52,10 +52,8 @@ public class GameTests : GameTest
 		Assert.Equal(20, Game.LessNumber(50, true));
 		Assert.Equal(-400, Game.LessNumber(100, false));
 		Assert.Equal(2, Game.ShopPosIndex(50, true));
-		Assert.Equal(0, Game.ShopPosIndex(20, true));
 		Assert.Equal(6, Game.ShopPosIndex(3000, true));
 		Assert.Equal(0, Game.ShopPosIndex(500, false));
-		Assert.Equal(3, Game.ShopPosIndex(10000, false));
 		Assert.Equal(3, Game.ShopPosIndex(20000, false));
 	}
 

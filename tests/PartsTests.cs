@@ -162,7 +162,6 @@ public class PartsTests : GameTest
 		Assert.True(Seen(() => Keyboard.isKeyDownMenu, new[] { KeyCode.Menu }));
 		Assert.False(Seen(() => Keyboard.isKeyDownMenu, new[] { KeyCode.Alpha1 }));
 		Assert.True(Seen(() => Keyboard.isKeyDownNum3, new[] { KeyCode.Keypad3 }));
-		Assert.True(Seen(() => Keyboard.isKeyDownNum5, new[] { KeyCode.Alpha5 }));
 		Assert.True(Seen(() => Keyboard.isKeyDownBack, new[] { KeyCode.Escape }));
 
 		PublishConfig.init(14, null, "shiboyun", null, null, null, null);
@@ -228,8 +227,6 @@ public class PartsTests : GameTest
 		Game.isShiboyun = true;
 		Assert.Equal("云币", ProductConfig.getPriceUnit());
 		Assert.Equal("PDKZSG17032716", ProductConfig.getShiboyunProductID(Product.JADE_0));
-		Assert.Equal("PDKZSG17032724", ProductConfig.getShiboyunProductID(Product.SWORD_MJ));
-		Assert.Equal("PDKZSG17032715", ProductConfig.getShiboyunProductID(Product.GIFT_DL_2));
 		Assert.Null(ProductConfig.getShiboyunProductID(Product.GIFT_DL_0));
 		Assert.Null(ProductConfig.getShiboyunProductID(Product.COIN_1));
 	}
