@@ -124,7 +124,7 @@ public static class Play
 		for (int i = 0; i < 9; i++) {
 			GameObject chapter = Obj(i == 0 ? "arena" : "chapter" + i, main.missionsPN);
 			chapter.AddComponent<Animator>();
-			if (i > 0) Txt("Text", chapter.transform);
+			Txt("Text", chapter.transform);
 			Objs(chapter.transform, "lock", "no_di_x");
 			main.missionsPacks[i] = chapter;
 			main.missionPointPacks[i] = Obj("point" + i, points);
