@@ -20,13 +20,17 @@ public class Language {
 		t[1, 165] = "提高躲开敌人攻击的几率";
 		t[1, 167] = "提高攻击造成暴击的几率";
 		t[1, 170] = "提高生命的上限";
-		string[] trainNames = { "命中", "幸运", "耐久力", "暴击", "回避", "生命" };
-		for(int i = 0; i < trainNames.Length; i++)
-			t[1, 247 + i] = trainNames[i];
+		Fill(t, 247, "命中", "幸运", "耐久力", "暴击", "回避", "生命");
 		// The shop's accessories.
-		string[] accessories = { "护身符", "玉佩", "戒指", "手镯", "项链", "香囊" };
-		for(int i = 0; i < accessories.Length; i++)
-			t[1, 331 + i] = accessories[i];
+		Fill(t, 331, "护身符", "玉佩", "戒指", "手镯", "项链", "香囊");
 		return t;
+	}
+
+	/// <summary>
+	/// Puts the Chinese texts (row 1) at consecutive ids from first.
+	/// </summary>
+	public static void Fill(string[,] table, int first, params string[] texts){
+		for(int i = 0; i < texts.Length; i++)
+			table[1, first + i] = texts[i];
 	}
 }

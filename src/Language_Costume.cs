@@ -9,13 +9,9 @@ public class Language_Costume : MonoBehaviour {
 
 	static string[,] Build(){
 		string[,] t = new string[2, 128];
-		string[] weapons = { "魔神大剑", "琵琶龙珍剑", "黑作大刀", "七指刀", "极云剑", "越王九天剑", "死印剑", "太祖天剑", "前轮魔刀", "明王剑" };
-		for(int i = 0; i < weapons.Length; i++)
-			t[1, 71 + i] = weapons[i];
+		Language.Fill(t, 71, "魔神大剑", "琵琶龙珍剑", "黑作大刀", "七指刀", "极云剑", "越王九天剑", "死印剑", "太祖天剑", "前轮魔刀", "明王剑");
 		t[1, 120] = "近身攻击";
-		string[] specials = { "无", "暴击率提升", "攻击吸血", "攻击速度提升", "无视防御", "击晕敌人", "火焰灼烧" };
-		for(int i = 0; i < specials.Length; i++)
-			t[1, 121 + i] = specials[i];
+		Language.Fill(t, 121, "无", "暴击率提升", "攻击吸血", "攻击速度提升", "无视防御", "击晕敌人", "火焰灼烧");
 		return t;
 	}
 }
