@@ -49,9 +49,9 @@ namespace UnityEngine
 				c.destroyed = true;
 				return;
 			}
-			go.transform.SetParent(null);
-			Host.roots.Remove(go.transform);
+			// Marked first, so that leaving its parent doesn't make it a root again.
 			MarkDestroyed(go);
+			go.transform.SetParent(null);
 		}
 
 		static void MarkDestroyed(GameObject go)
