@@ -71,7 +71,7 @@ public class dialogSelection
     }
 }
 
-public class DialogManager : MonoBehaviour {
+public class DialogManager : BaseScene {
 
     List<dialogCell> dialogCellList = new List<dialogCell>();
     List<dialogAction> dialogActionList = new List<dialogAction>();

@@ -87,13 +87,13 @@ public class DialogTests : GameTest
 	[Fact]
 	public void BuyingTheSwordGivesItAndANewClosingLine()
 	{
-		Game.InitSaveDefaults();
 		Billing.AnswerPaid(true);
 		ToTheChoice();
 		Keys(OK);
 		Assert.Equal("拿着它去建立更多的战功吧", Txt("Canvas/context"));
 		Assert.True(Game.GetWeaponUnlockState(0));
 		Assert.Equal(6, Crypto.Load_int_key("n44"));
+		Assert.Equal(16, Crypto.Load_int_key("n34"));
 
 		ToTheChoice();
 		Keys(D, OK);
