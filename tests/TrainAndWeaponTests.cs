@@ -7,7 +7,6 @@ public class TrainAndWeaponTests : GameTest
 	[Fact]
 	public void TrainingShowsEachStat()
 	{
-		Game.InitSaveDefaults();
 		PlayerPrefsX.SetIntArray("n20", new int[] { 0, 3, 10, 0, 0, 0 });
 		Open("Status");
 		string[] names = { "命中", "耐久力", "暴击", "回避", "幸运", "生命" };
@@ -37,7 +36,6 @@ public class TrainAndWeaponTests : GameTest
 	[Fact]
 	public void EnterTrainsAndBackLeaves()
 	{
-		Game.InitSaveDefaults();
 		Game.GameCoin = 1000;
 		PlayerPrefsX.SetIntArray("n20", new int[] { 0, 0, 10, 0, 0, 1 });
 		Open("Status");
