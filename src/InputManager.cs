@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 /// <summary>
 /// The remote's keys over UnityEngine.Input: OK is Return (also KeypadEnter and JoystickButton0),
@@ -7,27 +8,15 @@ using UnityEngine;
 public class InputManager {
 	static readonly KeyCode[] enterKeys = { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.JoystickButton0 };
 
-	static bool AnyDown(params KeyCode[] keys){
+	static bool Any(Func<KeyCode, bool> state, params KeyCode[] keys){
 		foreach(KeyCode k in keys)
-			if(Input.GetKeyDown(k)) return true;
+			if(state(k)) return true;
 		return false;
 	}
 
-	static bool AnyUp(params KeyCode[] keys){
-		foreach(KeyCode k in keys)
-			if(Input.GetKeyUp(k)) return true;
-		return false;
-	}
-
-	static bool AnyPress(params KeyCode[] keys){
-		foreach(KeyCode k in keys)
-			if(Input.GetKey(k)) return true;
-		return false;
-	}
-
-	public static bool isKeyDownEnter(){ return AnyDown(enterKeys); }
-	public static bool isKeyUpEnter(){ return AnyUp(enterKeys); }
-	public static bool isKeyPressEnter(){ return AnyPress(enterKeys); }
+	public static bool isKeyDownEnter(){ return Any(Input.GetKeyDown, enterKeys); }
+	public static bool isKeyUpEnter(){ return Any(Input.GetKeyUp, enterKeys); }
+	public static bool isKeyPressEnter(){ return Any(Input.GetKey, enterKeys); }
 
 	public static bool isKeyDownLeft(){ return Input.GetKeyDown(KeyCode.LeftArrow); }
 	public static bool isKeyUpLeft(){ return Input.GetKeyUp(KeyCode.LeftArrow); }
@@ -53,9 +42,9 @@ public class InputManager {
 	public static bool isKeyUpBack(){ return Input.GetKeyUp(KeyCode.Escape); }
 	public static bool isKeyPressBack(){ return Input.GetKey(KeyCode.Escape); }
 
-	public static bool isKeyDownNum1(){ return AnyDown(KeyCode.Alpha1, KeyCode.Keypad1); }
-	public static bool isKeyDownNum2(){ return AnyDown(KeyCode.Alpha2, KeyCode.Keypad2); }
-	public static bool isKeyDownNum3(){ return AnyDown(KeyCode.Alpha3, KeyCode.Keypad3); }
-	public static bool isKeyDownNum4(){ return AnyDown(KeyCode.Alpha4, KeyCode.Keypad4); }
-	public static bool isKeyDownNum5(){ return AnyDown(KeyCode.Alpha5, KeyCode.Keypad5); }
+	public static bool isKeyDownNum1(){ return Any(Input.GetKeyDown, KeyCode.Alpha1, KeyCode.Keypad1); }
+	public static bool isKeyDownNum2(){ return Any(Input.GetKeyDown, KeyCode.Alpha2, KeyCode.Keypad2); }
+	public static bool isKeyDownNum3(){ return Any(Input.GetKeyDown, KeyCode.Alpha3, KeyCode.Keypad3); }
+	public static bool isKeyDownNum4(){ return Any(Input.GetKeyDown, KeyCode.Alpha4, KeyCode.Keypad4); }
+	public static bool isKeyDownNum5(){ return Any(Input.GetKeyDown, KeyCode.Alpha5, KeyCode.Keypad5); }
 }
