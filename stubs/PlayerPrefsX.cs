@@ -17,13 +17,13 @@ public class PlayerPrefsX
 	// The saved array, or an empty one when none is saved.
 	public static int[] GetIntArray(string key)
 	{
-		string[] saved = Read(key);
-		return saved == null ? new int[0] : Array.ConvertAll(saved, int.Parse);
+		return GetIntArray(key, 0, 0);
 	}
 
 	public static int[] GetIntArray(string key, int defaultValue, int defaultSize)
 	{
-		return Read(key) != null ? GetIntArray(key) : Filled(defaultValue, defaultSize);
+		string[] saved = Read(key);
+		return saved == null ? Filled(defaultValue, defaultSize) : Array.ConvertAll(saved, int.Parse);
 	}
 
 	static T[] Filled<T>(T value, int size)
