@@ -406,7 +406,7 @@ public class DialogManager : BaseScene {
         yield return new WaitForSeconds(lockTime);
         yield return 0;
         isLock = false;
-        textContinue.SetActive(true);
+        textContinue.SetActive(!isSelect);
 
     }
 

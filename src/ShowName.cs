@@ -16,9 +16,7 @@ public class ShowName : MonoBehaviour {
 						return;
 		gameObject.GetComponent<Image> ().sprite = nameSprites [_picId];
 		gameObject.GetComponent<Image> ().SetNativeSize ();
-		// When fade is false, the Animator is disabled so the new name shows without animation.
-		if (!_fade) {
-			GetComponent<Animator>().enabled = false;
-		}
+		// The Animator runs only with fade on, so with fade off the new name shows without animation.
+		GetComponent<Animator>().enabled = _fade;
 	}
 }

@@ -30,6 +30,7 @@ public class TrainScene : BaseScene {
 	int evasion;
 	int endurance;
 	int critical;
+	int luck;
 	int[] trainsItems=new int[6];
 	string[] trainNames=new string[6];
 	string[] trainDesc=new string[6];
@@ -145,8 +146,8 @@ public class TrainScene : BaseScene {
 	public void UpdateSelectState()
 	{
 		int rIndex=selectIndex;
-		// Row scale, highlight, scroll and header text rebuild only when the selection changed.
-		// The lower panel below is refreshed on every call.
+		// Row scale, highlight and scroll rebuild only when the selection changed. The header text
+		// and the lower panel below are refreshed on every call.
 		if(rIndex!=lastSelectedListIndex) 
 		{
 			// An unselected row shrinks to 0.84 scale and loses its "xz" highlight. The selected
@@ -166,10 +167,10 @@ public class TrainScene : BaseScene {
 			// Kills any running scroll tween so fast key presses don't stack moves.
 			listBody.DOKill ();
 			listBody.DOLocalMoveY(listOriPosY + rMoveY, rMoveTime);
-
-			trainInfos[0].text=trainNames[rIndex];
-			trainInfos[1].text=trainDesc[rIndex];
 		}
+
+		trainInfos[0].text=trainNames[rIndex];
+		trainInfos[1].text=trainDesc[rIndex];
 
 		skillEffectValueDesc.text="增加"+trainSubDesc[rIndex];
 		buttonActive.gameObject.SetActive(true);
@@ -219,10 +220,6 @@ public class TrainScene : BaseScene {
 			Game.GameCoin -= trainSkills[selectIndex, cur_equip_grade[selectIndex]+1]._price;
 			TrainLevelUp();
 		}
-		else
-		{
-			TrainLevelUp();
-		}
 		
 	}
 	
@@ -239,7 +236,7 @@ public class TrainScene : BaseScene {
 		endurance = trainSkills[1, cur_equip_grade[1]]._capacity; //耐久力
 		critical = trainSkills[2, cur_equip_grade[2]]._capacity; //暴击
 		evasion = trainSkills[3, cur_equip_grade[3]]._capacity; //回避
-		hitrate = trainSkills[4, cur_equip_grade[4]]._capacity; //幸运
+		luck = trainSkills[4, cur_equip_grade[4]]._capacity; //幸运
 		
 		// Grades are persisted under "n20" before the UI refresh, so a reload shows the same
 		// levels.

@@ -133,6 +133,7 @@ public class GiftView : MonoBehaviour
 		}
 		if(discountImage != null)
 		{
+			discountImage.gameObject.SetActive(false);
 		}
 		for(int i = 0; i < giftItemsIconObjs.Length; i++)
 		{

@@ -51,6 +51,8 @@ public class GameTests : GameTest
 		Game.GameCoin = 500;
 		Assert.Equal(20, Game.LessNumber(50, true));
 		Assert.Equal(-400, Game.LessNumber(100, false));
+		Game.GameCoin = 40000;
+		Assert.True(Game.LessNumber(100, false) < 0);
 		Assert.Equal(2, Game.ShopPosIndex(50, true));
 		Assert.Equal(6, Game.ShopPosIndex(3000, true));
 		Assert.Equal(0, Game.ShopPosIndex(500, false));

@@ -184,6 +184,9 @@ public class MainSceneTests : GameTest
 		Assert.Equal("x40", Txt("Canvas/dialogGetItem/jade/Text"));
 		Assert.Equal(126, Game.GameJade);
 		Assert.Equal("0_0_2", PlayerPrefs.GetString("giftSaveInfoBuyLevel"));
+		Keys(OK, OK, OK, OK);
+		Assert.Equal("0_0_3", PlayerPrefs.GetString("giftSaveInfoBuyLevel"));
+		Assert.False(Play.Find("Canvas/giftPopup2/discount").activeSelf);
 	}
 
 	[Fact]

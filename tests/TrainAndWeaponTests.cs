@@ -48,11 +48,11 @@ public class TrainAndWeaponTests : GameTest
 		Keys(D, D, D, OK);
 		Assert.Equal(new int[] { 1, 0, 10, 0, 0, 2 }, PlayerPrefsX.GetIntArray("n20"));
 		Assert.Equal(100, Crypto.Load_int_key("n26"));
-		// Short of coin, the grade still goes up and nothing is spent.
+		// Short of coin, nothing is trained.
 		Assert.Equal(0, Game.GameCoin);
 		Keys(OK);
-		Assert.Equal(3, PlayerPrefsX.GetIntArray("n20")[5]);
-		Assert.Equal(0, Game.GameCoin);
+		Assert.Equal(2, PlayerPrefsX.GetIntArray("n20")[5]);
+		Assert.Equal("Lv.2", Txt("Canvas/list/row5/name (1)"));
 		Keys(BACK);
 		Assert.Equal("MainScene", Play.Scene);
 	}
