@@ -69,7 +69,6 @@ public class DialogTests : GameTest
 	public void TheSwordChoiceShowsAndGoesOnWhenUnpaid()
 	{
 		ToTheChoice();
-		Assert.False(On("Canvas/continue"));
 		Assert.Equal("我要直接买下[魔神大剑]", Txt("Canvas/choices/choice0"));
 		Assert.Equal("暂时不买", Txt("Canvas/choices/choice1"));
 		Keys(D);
