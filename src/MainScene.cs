@@ -20,6 +20,10 @@ public class MainScene : BaseScene {
 	public Transform missionsPN;
 	public GameObject[] BKPacks;
 
+	// Menu bar of the main screen. menuIndexs holds one cursor per row: [0] is the chapter strip,
+	// [1] the screen buttons and [2] the gift packs. selectedState says which row has focus (0
+	// chapters, 1 screen buttons, 2 gifts). isPopGift being true means one dGifts popup is open and
+	// grabs the keys.
 	int[] menuIndexs = new int[3];
 	int selectedState = 0;
 	int[] lastMenuIndexs = new int[3];
@@ -62,17 +66,14 @@ public class MainScene : BaseScene {
 		// Called before the gift states are read: on a new day it clears the daily gift's bought
 		// level, so CheckGiftLevelState(2) then gives the fresh state.
 		getTodayGiftState();
-		for(int i = 0 ; i < 4 ; i ++)
+		for(int i = 0 ; i < 3 ; i ++)
 		{
-			if(i < 3)
-			{
-				// Returns -1 when gift i is sold out or not offered, -2 when the daily gift is
-				// spent, and otherwise the level used to pick its contents.
-				int lvOfGift = CheckGiftLevelState(i);
-				Debug.Log("i: " + i + "**" + lvOfGift);
-				SetupGiftUIInfo(i, lvOfGift);
-				tmpList[i] = lvOfGift;
-			}
+			// Returns -1 when gift i is sold out or not offered, -2 when the daily gift is spent,
+			// and otherwise the level used to pick its contents.
+			int lvOfGift = CheckGiftLevelState(i);
+			Debug.Log("i: " + i + "**" + lvOfGift);
+			SetupGiftUIInfo(i, lvOfGift);
+			tmpList[i] = lvOfGift;
 		}
 		SetupGiftList(tmpList);
 		UpdateSelectedIndex();
@@ -89,10 +90,6 @@ public class MainScene : BaseScene {
 			else if(tmpList[0] != -1)
 			{
 				dGifts[0].SetActive(true);
-				// Menu bar of the main screen. menuIndexs holds one cursor per row: [0] is the
-				// chapter strip, [1] the screen buttons and [2] the gift packs. selectedState says
-				// which row has focus (0 chapters, 1 screen buttons, 2 gifts). isPopGift being
-				// true means one dGifts popup is open and grabs the keys.
 				menuIndexs[2] = 0;
 			}
 			else if(tmpList [2] != -1 && tmpList[2] != -2)
@@ -150,10 +147,7 @@ public class MainScene : BaseScene {
 		TimeSpan ts = new TimeSpan(System.DateTime.Now.Ticks);
 		TimeSpan t2 = new TimeSpan(d1.Ticks);
 		TimeSpan t3 = t2.Subtract(ts).Duration();
-		string timeInfo = string.Empty;
-		timeInfo = t3.Hours.ToString() + "小时" + t3.Minutes.ToString() +
-			"分钟" + t3.Seconds.ToString() + "秒";
-		return timeInfo;
+		return t3.Hours + "小时" + t3.Minutes + "分钟" + t3.Seconds + "秒";
 	}
 
 	int[] cost_armor = new int[] { 32, 40, 50, 70, 100, 250, 388, 560, 880, 1299 };
@@ -211,8 +205,6 @@ public class MainScene : BaseScene {
 				}
 			}
 		}
-		int pos_side;
-		pos_side = (int)(pos_middle.localPosition.x - padding * 3);
 		for(int i = 0 ; i < missionsPacks.Length ; i ++)
 		{
 			posXPacks[i] = defPosX + i * padding;
@@ -230,9 +222,8 @@ public class MainScene : BaseScene {
 		int coin = Crypto.Load_int_key("n17");
 		// Experience needed for the next level is level × 100. At level 3 with 150 exp the bar is
 		// 0.5 full.
-		float curExp = level * 100;
-		float oflgExp = exp / curExp;
-		expImage.fillAmount = oflgExp;
+		float levelUpExp = level * 100;
+		expImage.fillAmount = exp / levelUpExp;
 		coinText.text = string.Empty + coin;
 		levelText.text = string.Empty + level;
 	}
@@ -280,10 +271,10 @@ public class MainScene : BaseScene {
 		giftSaveInfoBuyLevel = tmpSaveLevel;
 		int lvOfGift = CheckGiftLevelState(index);
 		SetupGiftUIInfo(index, lvOfGift);
-		string[] str_1 = new string[3] {string.Empty, string.Empty, string.Empty};
-		str_1[0] = giftsState[0].ToString();
-		str_1[1] = giftsState[1].ToString();
-		str_1[2] = giftsState[2].ToString();
+		string[] savedStates = new string[3];
+		savedStates[0] = giftsState[0].ToString();
+		savedStates[1] = giftsState[1].ToString();
+		savedStates[2] = giftsState[2].ToString();
 		int[] tmpList = new int[3];
 		tmpList[0] = CheckGiftLevelState(0);
 		tmpList[1] = CheckGiftLevelState(1);
@@ -291,7 +282,7 @@ public class MainScene : BaseScene {
 		// Run before saving, so the daily reset is applied on the same refresh that records the
 		// purchase.
 		getTodayGiftState();
-		giftSaveInfo = str_1;
+		giftSaveInfo = savedStates;
 		if(tmpList[index] == -1)
 		{
 			// The gift just bought is gone, so the cursor moves to the next slot. The scan in
@@ -361,23 +352,23 @@ public class MainScene : BaseScene {
 	{
 		int level = Game.CharaLevel;
 		int[] require = new int[] { 0 , 5 , 10 , 15 , 20 , 25 , 30 , 35 , 40, 45 };
-		int countOO = 0;
-		while(level >= require[countOO] && countOO < 9)
+		int gate = 0;
+		while(level >= require[gate] && gate < 9)
 		{
-			countOO ++;
+			gate ++;
 		}
-		Debug.Log("countOO: " + countOO);
-		if(countOO <= 9)
+		Debug.Log("gate: " + gate);
+		if(gate <= 9)
 		{
-			countOO --;
+			gate --;
 		}
 		if(level >= 45)
 		{
-			countOO = 9;
+			gate = 9;
 		}
-		bool wunlck = Game.GetWeaponUnlockState(countOO);
-		bool cunlck = Game.GetCostumeUnlockState(countOO);
-		if(wunlck && cunlck)
+		bool weaponUnlocked = Game.GetWeaponUnlockState(gate);
+		bool costumeUnlocked = Game.GetCostumeUnlockState(gate);
+		if(weaponUnlocked && costumeUnlocked)
 		{
 			return true;
 		}
@@ -391,7 +382,7 @@ public class MainScene : BaseScene {
 	private bool getTodayGiftState()
 	{
 
-		string todayTime = System.DateTime.Now.ToLongDateString ().ToString();
+		string todayTime = System.DateTime.Now.ToLongDateString ();
 		Debug.Log ("today is :" + todayTime);
 
 		string lastDay = PlayerPrefs.GetString("LastDayTimeBuy", string.Empty);
@@ -401,7 +392,7 @@ public class MainScene : BaseScene {
 			return true;
 			
 		}
-		Debug.Log ("reset giftSaveInfo[1]");
+		Debug.Log ("reset giftSaveInfoBuyLevel[2]");
 		string[] tmpResetBuyLevel = giftSaveInfoBuyLevel;
 		tmpResetBuyLevel[2] = "0";
 		giftSaveInfoBuyLevel = tmpResetBuyLevel;
@@ -412,7 +403,7 @@ public class MainScene : BaseScene {
 	private void saveTodayGiftGet()
 	{
 		Debug.Log ("today s gift is over");
-		string tmpday = System.DateTime.Now.ToLongDateString ().ToString();
+		string tmpday = System.DateTime.Now.ToLongDateString ();
 		PlayerPrefs.SetString("LastDayTimeBuy", tmpday);
 		PlayerPrefs.Save();
 	}
@@ -448,7 +439,6 @@ public class MainScene : BaseScene {
 		{
 			// This loop scans the 5-level gates from the top down and returns at the first gate
 			// the player has reached.
-			int _t = level / 5;
 			int i = 10;
 			while(i > 0)
 			{
@@ -579,19 +569,17 @@ public class MainScene : BaseScene {
 		{
 			tmpArrDiscount [0] = 1;
 			tmpArrDiscount [1] = 1;
-			int tmp = 0;
 			// Reverses CheckGiftLevelState's i × 10 + 11. 31 / 10 - 1 gives weapon, costume and
 			// product index 2.
-			tmp = _level / 10 - 1;
-			Debug.Log("tmp: " + tmp);
-			if(tmp >= 0 && tmp < 10)
+			int gate = _level / 10 - 1;
+			Debug.Log("gate: " + gate);
+			if(gate >= 0 && gate < 10)
 			{
-				tmpArr [0] = (itemsType)Enum.Parse (typeof(itemsType), "WEAPON_" + tmp);
-				tmpArr [1] = (itemsType)Enum.Parse (typeof(itemsType), "COSTUME_" + tmp);
-				Product _p = (Product)Enum.Parse(typeof(Product),"GIFT_LV_" + tmp);
+				tmpArr [0] = (itemsType)Enum.Parse (typeof(itemsType), "WEAPON_" + gate);
+				tmpArr [1] = (itemsType)Enum.Parse (typeof(itemsType), "COSTUME_" + gate);
+				Product _p = (Product)Enum.Parse(typeof(Product),"GIFT_LV_" + gate);
 				ProductItem item = ProductConfig.getProductItem(_p);
-				int tmpPrice = item.price;
-				dGifts[_index].GetComponent<GiftView>().SetGifts(2, tmpArr, tmpArrDiscount, tmpPrice, -1);
+				dGifts[_index].GetComponent<GiftView>().SetGifts(2, tmpArr, tmpArrDiscount, item.price, -1);
 			}
 		}
 		else if(_index == 2)
@@ -643,8 +631,8 @@ public class MainScene : BaseScene {
 			missionPointPacks[menuIndexs[0]].transform.FindChild("tab_dl").gameObject.SetActive(true);
 		
 		int _index = menuIndexs[0];
-		float oflageGap = 0.6f;
-		float opacityGap = 0.8f;
+		float farScale = 0.6f;
+		float nearScale = 0.8f;
 		// Scroll offset chosen so the selection sits in the third visible position, clamped to the
 		// range from 0 to -3 × padding.
 		offsetX = (_index - 2) * -padding;
@@ -654,7 +642,7 @@ public class MainScene : BaseScene {
 		{
 			if(missionsPacks[i] != null)
 			{
-				missionsPacks[i].transform.localScale = Vector3.one * oflageGap;
+				missionsPacks[i].transform.localScale = Vector3.one * farScale;
 			}
 		}
 		missionsPacks[_index].transform.localScale = Vector3.one;
@@ -665,11 +653,11 @@ public class MainScene : BaseScene {
 		int rightIndex = menuIndexs[0] + 1;
 		if(rightIndex > missionsPacks.Length - 1)
 			rightIndex = 0;
-		missionsPacks[leftIndex].transform.localScale = Vector3.one * opacityGap;
-		missionsPacks[rightIndex].transform.localScale = Vector3.one * opacityGap;
+		missionsPacks[leftIndex].transform.localScale = Vector3.one * nearScale;
+		missionsPacks[rightIndex].transform.localScale = Vector3.one * nearScale;
 
 		//button icons
-		float oflag = 0.75f;
+		float buttonScale = 0.75f;
 		float zoom = 1.15f;
 		for(int i = 0 ; i < menuPacks.Length ; i ++)
 		{
@@ -677,13 +665,13 @@ public class MainScene : BaseScene {
 			{
 				if(menuPacks[i] != null)
 				{
-					menuPacks[i].transform.localScale = new Vector3(oflag,oflag,oflag);
+					menuPacks[i].transform.localScale = new Vector3(buttonScale,buttonScale,buttonScale);
 					menuPacks[menuIndexs[1]].transform.SetSiblingIndex(0);
 				}
 			}
 			else
 			{
-				menuPacks[i].transform.localScale = new Vector3(oflag,oflag,oflag);
+				menuPacks[i].transform.localScale = new Vector3(buttonScale,buttonScale,buttonScale);
 			}
 
 			menuPacks[i].transform.FindChild("AE").gameObject.SetActive(false);
@@ -714,7 +702,7 @@ public class MainScene : BaseScene {
 		menuPacks[menuIndexs[2]].transform.SetSiblingIndex(5);
 		if(selectedState == 0)
 		{
-			menuPacks[menuIndexs[1]].transform.localScale = new Vector3(oflag,oflag,oflag);
+			menuPacks[menuIndexs[1]].transform.localScale = new Vector3(buttonScale,buttonScale,buttonScale);
 			missionsPacks[menuIndexs[0]].transform.FindChild("no_di_x").gameObject.SetActive(true);
 			menuPacks[menuIndexs[1]].transform.FindChild("AE").gameObject.SetActive(false);
 			if(menuIndexs[0] != lastMenuIndexs[0])
@@ -729,7 +717,6 @@ public class MainScene : BaseScene {
 			else
 			{
 				missionsPacks[menuIndexs[0]].GetComponent<Animator>().SetTrigger("active");
-				float moveX = 275f;
 			}
 		}
 		else if(selectedState == 1)
@@ -747,7 +734,7 @@ public class MainScene : BaseScene {
 			missionsPacks[menuIndexs[0]].transform.localScale = Vector3.one * 0.8f;
 			missionsPacks[menuIndexs[0]].transform.FindChild("no_di_x").gameObject.SetActive(false);
 			missionsPacks[menuIndexs[0]].GetComponent<Animator>().SetTrigger("deactive");
-			menuPacks[menuIndexs[1]].transform.localScale = new Vector3(oflag,oflag,oflag);
+			menuPacks[menuIndexs[1]].transform.localScale = new Vector3(buttonScale,buttonScale,buttonScale);
 			// Moving left scans downward over slots that are hidden (state 0) and wraps to the
 			// last slot. Moving right scans upward, and the index stays in range only while slot 2
 			// is not hidden.
@@ -863,24 +850,24 @@ public class MainScene : BaseScene {
 	/// Countdown timer for the daily gift label. The text is redrawn about once a second, not every
 	/// frame.
 	/// </summary>
-	float index = 1.0f;
+	float countDownTimer = 1.0f;
 	void Update()
 	{
 		if(isPopGift && CheckGiftLevelState(2) == -2)
 		{
-			if(index == 1.0f)
+			if(countDownTimer == 1.0f)
 			{
 				string timeInfo = CheckCountDownTime();
 				timeInfo = "离下次领取还有" + timeInfo;
 				dGifts[2].GetComponent<GiftView>().SetSubInfoText(timeInfo);
-				index -= Time.deltaTime;
+				countDownTimer -= Time.deltaTime;
 			}
 			else
 			{
-				index -= Time.deltaTime;
-				if(index <= 0)
+				countDownTimer -= Time.deltaTime;
+				if(countDownTimer <= 0)
 				{
-					index = 1.0f;
+					countDownTimer = 1.0f;
 				}
 			}
 		}
@@ -899,9 +886,7 @@ public class MainScene : BaseScene {
 				menuIndexs[0] -= 1;
 				if(menuIndexs[0] < 0)
 				{
-					// The left edge clamps at 0 and does not wrap. The second assignment overrides
-					// the first.
-					menuIndexs[0] = missionsPacks.Length - 1;
+					// The left edge clamps at 0 and does not wrap.
 					menuIndexs[0] = 0;
 				}
 			}
@@ -946,7 +931,6 @@ public class MainScene : BaseScene {
 				menuIndexs[0] += 1;
 				if(menuIndexs[0] == missionsPacks.Length)
 				{
-					menuIndexs[0] = 0;
 					// The right edge clamps at the last slot and does not wrap.
 					menuIndexs[0] = missionsPacks.Length - 1;
 				}
@@ -1027,7 +1011,6 @@ public class MainScene : BaseScene {
 					DCCoin.setCoinNum (lv, EventString.CompleteMaxLevel);
 				}
 				Application.Quit();
-				return;
 			});
 			if(PublishConfig.CHANNEL == "shiboyun")
 			{
@@ -1104,33 +1087,32 @@ public class MainScene : BaseScene {
 			else if(dGifts[1].activeSelf)
 			{
 				int lv = CheckGiftLevelState(1);
-				int tmp = lv / 10 - 1;
-				PayCenter.pay((Product)Enum.Parse(typeof(Product),"GIFT_LV_" + tmp), (result, ProductID) => {
+				int gate = lv / 10 - 1;
+				PayCenter.pay((Product)Enum.Parse(typeof(Product),"GIFT_LV_" + gate), (result, ProductID) => {
 					if (result == PayResult.OK) {
 						dGifts[1].SetActive(false);
 						isPopGift = false;
 						int level = CheckGiftLevelState(1);
-						int tmp_1 = 0;
-						tmp_1 = level / 10 - 1;
+						int paidGate = level / 10 - 1;
 						string[] tmpArr = new string[2];
-						if(tmp_1 >= 0 && tmp_1 < 10)
+						if(paidGate >= 0 && paidGate < 10)
 						{
-							if (!Game.GetWeaponUnlockState(tmp_1)) {
-								Game.UnlockWeaponByIndex(tmp_1);
-								tmpArr[0] = "0_WEAPON_" + tmp_1;
+							if (!Game.GetWeaponUnlockState(paidGate)) {
+								Game.UnlockWeaponByIndex(paidGate);
+								tmpArr[0] = "0_WEAPON_" + paidGate;
 							} else {
 								// When the weapon is already owned, its jade cost is paid out
 								// instead. Level-gift weapons start at index 16 in db_weapon.wi.
-								Game.GameJade += db_weapon.wi[tmp_1 + 16]._jadecost;
-								tmpArr[0] = "0_jade_" + db_weapon.wi[tmp_1 + 16]._jadecost;
+								Game.GameJade += db_weapon.wi[paidGate + 16]._jadecost;
+								tmpArr[0] = "0_jade_" + db_weapon.wi[paidGate + 16]._jadecost;
 							}
 							
-							if (!Game.GetCostumeUnlockState(tmp_1)) {
-								Game.UnlockCostumeByIndex(tmp_1);
-								tmpArr[1] = "1_COSTUME_" + tmp_1;
+							if (!Game.GetCostumeUnlockState(paidGate)) {
+								Game.UnlockCostumeByIndex(paidGate);
+								tmpArr[1] = "1_COSTUME_" + paidGate;
 							} else {
-								Game.GameJade += cost_armor[tmp_1];
-								tmpArr[1] = "1_jade_" + cost_armor[tmp_1];
+								Game.GameJade += cost_armor[paidGate];
+								tmpArr[1] = "1_jade_" + cost_armor[paidGate];
 							}
 						}
 						RefreshData();
@@ -1235,8 +1217,8 @@ public class MainScene : BaseScene {
 					DialogGlobal.dialogGetItemTipText("按确定键继续");
 					DialogGlobal.dialogTips();
 				}, () => {
-					PayCenter.pay(Product.JADE_0, (param, param2) => {
-						if (param == PayResult.OK) {
+					PayCenter.pay(Product.JADE_0, (result, ProductID) => {
+						if (result == PayResult.OK) {
 							RefreshData();
 							DialogGlobal.dialogTips();
 						} else {
