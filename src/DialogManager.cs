@@ -229,11 +229,7 @@ public class DialogManager : BaseScene {
         }
 
         // An out-of-range _picId keeps the previous speaker's portrait and brightness unchanged.
-        if (_picId >= charaPics.Length)
-        {
-            
-        }
-        else
+        if (_picId < charaPics.Length)
         {
             charas[_pos].GetComponent<Image>().sprite = charaPics[_picId];
             charas[_pos].GetComponent<Image>().color = new Color(1,1,1);
@@ -259,10 +255,9 @@ public class DialogManager : BaseScene {
         nameTitles[0].text = "" + _name;
         DOTween.Kill(dialogContext);
         dialogContext.text = "";
-        float l = 10.0f;
         // Typing runs at 10 characters per second, capped at lockTime. For example, 12 characters
         // take 1.2 s, and 40 characters are capped at 1.5 s.
-        float lastTime = _text.Length * 1f / l;
+        float lastTime = _text.Length / 10f;
         if (lastTime > lockTime)
         {
             lastTime = lockTime;
@@ -320,15 +315,11 @@ public class DialogManager : BaseScene {
 
         if (_dPic >= 0)
         {
-            if (_dActionId == 2 || _dActionId == 3)
-            {
-
-            }
-            else  if (_dActionId == 4)
+            if (_dActionId == 4)
             {
                 showActionObjs[_dPic].SetActive(true);
             }
-            else
+            else if (_dActionId != 2 && _dActionId != 3)
             {
                 // Reached for codes other than 2, 3 and 4 whenever _dPic >= 0, including code 1,
                 // which sets the picture the tip shows.
@@ -462,7 +453,6 @@ public class DialogManager : BaseScene {
 
     public void UpdateSelectState()
     {
-        float color = 144f / 255f;
         for (int i = 0; i < selectObjs.Length;i++ )
         {
             selectObjs[i].transform.localScale = Vector3.one * 0.8f;
