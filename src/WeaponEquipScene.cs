@@ -162,14 +162,14 @@ public class WeaponEquipScene : BaseScene {
 		// 5.
 		selequip_index = _index % 100;
 		_index /= 100;
-		int[] form3_args = new int[2];
-		for (int xxxx = 0; xxxx < 2; xxxx++)
+		int[] digits = new int[2];
+		for (int i = 0; i < 2; i++)
 		{
-			form3_args[xxxx] = _index % 10;
+			digits[i] = _index % 10;
 			_index /= 10;
 		}
 		
-		selequip_special = form3_args[1];
+		selequip_special = digits[1];
 		selequip_hp = _index;
 	} 
 	
@@ -201,13 +201,13 @@ public class WeaponEquipScene : BaseScene {
 		// Forge reads them.
 		SetUpWeapon(weapon_seed[rIndex+6],rIndex);
 		
-		string tmpCost="";
+		string levelSuffix="";
 		if(weapon_level[rIndex+6]>0) {
-			tmpCost="+"+weapon_level[rIndex+6];
+			levelSuffix="+"+weapon_level[rIndex+6];
 		}
-		weaponDESCs[0].text=""+script_name.txt_cos[1,71+rIndex]+tmpCost;
+		weaponDESCs[0].text=""+script_name.txt_cos[1,71+rIndex]+levelSuffix;
 		weaponDESCs[1].text=""+selweapon_minatk+" - "+selweapon_maxatk;
-		weaponDESCs[2].text=""+((selweapon_spd)*100).ToString("F1"); //ATK.SPD
+		weaponDESCs[2].text=(selweapon_spd*100).ToString("F1"); //ATK.SPD
 		//攻击范围图标 显示图片
 		weaponDESCs[3].text=""+script_name.txt_cos[1,120];
 

@@ -97,7 +97,7 @@ public class WeaponScene : BaseScene {
 		}
 		shopItems [selectIndex].transform.FindChild ("ui_weapon").FindChild ("AE").gameObject.SetActive (true);
 		shopItems[selectIndex].transform.FindChild("xuanzhong").gameObject.SetActive(true);
-		shopItems[selectIndex].transform.localScale=Vector3.one*1f;
+		shopItems[selectIndex].transform.localScale=Vector3.one;
 	}
 	
 	void GoToScene()
