@@ -41,14 +41,6 @@ public class KeyMap
 		this.customedMap = customedMap;
 	}
 
-	void Start () {
-	
-	}
-	
-	void Update () {
-	
-	}
-
 	//禁用索引指定焦点
 	public void ban(int index){
 		// An index outside 0..count-1 throws.
@@ -62,7 +54,7 @@ public class KeyMap
 	}
 	public bool isBaned(int index){
 		if(bans != null)
-			return bans[index] == 1 ? true : false;
+			return bans[index] == 1;
 		return false;
 	}
 	public void resetBan(){
@@ -80,7 +72,7 @@ public class KeyMap
 		if(index+1>bans.Length){
 			return !edge;
 		}else if(index < bans.Length && index > -1){
-			return bans[index] == 1 ? true : false;
+			return bans[index] == 1;
 		}
 		return false;
 	}
@@ -93,7 +85,7 @@ public class KeyMap
 		// colMax is 0.
 		index = Math.Min(index,count-1);
 		int row = index/cols;
-		int col = Convert.ToInt16(Mathf.Floor(index*1f%cols));
+		int col = index%cols;
 		int colMax = getColMax(row);
 		int rowMax = getRowMax();
 		// getColMax gives -1 when count is a multiple of cols. That means the row is full.
@@ -278,10 +270,10 @@ public class KeyMap
 	/// </summary>
 	private int getColMax(int row){
 		int rowMax = getRowMax();
-		if(row == 0 && Mathf.FloorToInt(count*1f%cols) == 0){
+		if(row == 0 && count%cols == 0){
 			return cols -1;
 		}else{
-			return row < rowMax-1? cols-1 : Mathf.FloorToInt(count*1f%cols)- 1;
+			return row < rowMax-1? cols-1 : count%cols- 1;
 		}
 	}
 
