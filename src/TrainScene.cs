@@ -130,7 +130,7 @@ public class TrainScene : BaseScene {
 	{
 		// Passing true shows only the single max/untrained column. Passing false shows the
 		// current→next pair with arrows.
-		bool rIsShow=_isShow?false:true;
+		bool rIsShow=!_isShow;
 		levelText[0].gameObject.SetActive(rIsShow);
 		levelText[1].gameObject.SetActive(rIsShow);
 		skillLevelValueText[0].gameObject.SetActive(rIsShow);
@@ -241,7 +241,7 @@ public class TrainScene : BaseScene {
 		// Grades are persisted under "n20" before the UI refresh, so a reload shows the same
 		// levels.
 		PlayerPrefsX.SetIntArray("n20", cur_equip_grade);
-		Crypto.Save_int_key("n26", trainSkills[5, cur_equip_grade[5]]._capacity); //生命欢
+		Crypto.Save_int_key("n26", trainSkills[5, cur_equip_grade[5]]._capacity); //生命
 		UpdateSelectState();
 		refreshData();
 	}
