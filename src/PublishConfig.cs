@@ -24,7 +24,7 @@ public class PublishConfig
     /// <summary>
     /// Starts true, so anything read before init sees dev mode. init sets the final value.
     /// </summary>
-    private static bool _bDevlopMode = true;
+    private static bool _bDevelopMode = true;
     
     private static string _CALLBACKURL;
     
@@ -72,7 +72,7 @@ public class PublishConfig
 	}
     public static bool IsDevMode
     {
-        get { return _bDevlopMode; }
+        get { return _bDevelopMode; }
     }
 
 	/// <summary>
@@ -115,12 +115,12 @@ public class PublishConfig
 		// rewrites CONFIG_URL. The other branch leaves it as it is.
 		if(EnableDebug || (_CHANNEL != null && _CHANNEL.StartsWith("dev")))
         {
-			_bDevlopMode = true;
+			_bDevelopMode = true;
 			CONFIG_URL = "http://operation.gameportal.example/login/gameconfig/13/";
 		}
 		else
 		{
-			_bDevlopMode = false;
+			_bDevelopMode = false;
 		}
 
 		// PConfigs starts before any pending logo callback runs.
@@ -190,7 +190,7 @@ public class PublishConfig
                 JsonData httpPorts = data["portHttp"];
                 JsonData socketPorts = data["portSocket"];
 
-                int nHttPPorts = 0;
+                int nHttpPorts = 0;
                 int nHttpsPorts = 0;
                 int nSocketPorts = 0;
 
@@ -198,11 +198,11 @@ public class PublishConfig
                 // Convert.ToInt32 throws on a non-numeric string.
                 if (httpPorts.IsInt)
                 {
-                    nHttPPorts = (int)httpPorts;
+                    nHttpPorts = (int)httpPorts;
                 }
                 else if (httpPorts.IsString)
                 {
-                    nHttPPorts = System.Convert.ToInt32((string)httpPorts);
+                    nHttpPorts = System.Convert.ToInt32((string)httpPorts);
                 }
 
                 if (socketPorts.IsInt)
@@ -236,8 +236,8 @@ public class PublishConfig
                     password = (string)data["password"];
                 }
 
-                Debug.Log("init Proxy:" + host + " " + nHttPPorts + " " + nHttpsPorts + " " + nSocketPorts + " " + user);
-                m_Proxy = new Proxy(host, nHttPPorts, nHttpsPorts, nSocketPorts, user, password);
+                Debug.Log("init Proxy:" + host + " " + nHttpPorts + " " + nHttpsPorts + " " + nSocketPorts + " " + user);
+                m_Proxy = new Proxy(host, nHttpPorts, nHttpsPorts, nSocketPorts, user, password);
             }
         }
     }
