@@ -80,7 +80,7 @@ public class SkillPanel : MonoBehaviour
             // before it is reset to slot 4.
             transform.GetChild(this.selectIndex % (this.MAX_USEFULSKILL_SLOT + 1)).FindChild("Select").gameObject.SetActive(false);
             selectIndex = MAX_USEFULSKILL_SLOT;
-            transform.GetChild(this.selectIndex % (this.selectIndex + 1)).FindChild("Select").gameObject.SetActive(true);
+            transform.GetChild(this.selectIndex % (this.MAX_USEFULSKILL_SLOT + 1)).FindChild("Select").gameObject.SetActive(true);
         }
         // Time scale is set to zero only after the slide ends, because a paused timeScale would
         // also freeze this tween.
