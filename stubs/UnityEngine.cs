@@ -278,8 +278,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
