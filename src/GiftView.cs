@@ -35,7 +35,7 @@ public class GiftView : MonoBehaviour
         if (_num == 1)
         {
             giftItemsIconObjs[0].SetActive(true);
-            int itemIndex = ((int)_itemTypes[0]);
+            int itemIndex = (int)_itemTypes[0];
             itemContextObjs[0].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex];
             itemContextObjs[0].transform.FindChild("ui_context").GetComponent<Image>().SetNativeSize();
 
@@ -46,9 +46,9 @@ public class GiftView : MonoBehaviour
 		{
 			giftItemsIconObjs[0].SetActive(true);
 			giftItemsIconObjs[1].SetActive(true);
-            int itemIndex0 = ((int)_itemTypes[0]);
+            int itemIndex0 = (int)_itemTypes[0];
 			itemContextObjs[0].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex0];
-            int itemIndex1 = ((int)_itemTypes[1]);
+            int itemIndex1 = (int)_itemTypes[1];
 			itemContextObjs[1].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex1];
 			// The two-item layout uses the middle plus sign (index 2). The three-item layout uses
 			// 0 and 1.
@@ -69,11 +69,11 @@ public class GiftView : MonoBehaviour
             giftItemsIconObjs[0].SetActive(true);
 			giftItemsIconObjs[1].SetActive(true);
 			giftItemsIconObjs[2].SetActive(true);
-            int itemIndex0 = ((int)_itemTypes[0]);
+            int itemIndex0 = (int)_itemTypes[0];
             itemContextObjs[0].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex0];
-            int itemIndex1 = ((int)_itemTypes[1]);
+            int itemIndex1 = (int)_itemTypes[1];
             itemContextObjs[1].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex1];
-            int itemIndex2 = ((int)_itemTypes[2]);
+            int itemIndex2 = (int)_itemTypes[2];
             itemContextObjs[2].transform.FindChild("ui_context").GetComponent<Image>().sprite = mainSceneObj.GetComponent<MainScene>().giftIconSprites[itemIndex2];
 			plusIconObjs[0].SetActive(true);
 			plusIconObjs[1].SetActive(true);
